@@ -43,7 +43,7 @@ namespace BootstrapperUtilityApp
 
         /// <summary>
         /// Setup xml, bundle path and cache path are required, while additional files may be absent
-        /// (NO_ARGS_GIVEN is accepted).
+        /// (PARAM_NOT_SET is accepted).
         /// </summary>
         private ReturnCode InitPreInstall(CommandLineParserInterface cmdParser)
         {
@@ -53,30 +53,30 @@ namespace BootstrapperUtilityApp
             CommandLineParserReturnCode ret = cmdParser.GetValue(CMD_SETUP_XML_ID, out m_setupXmlPath);
             if (ret != CommandLineParserReturnCode.SUCCESS)
             {
-                m_logger.Log(LogLevel.ERROR, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_SETUP_XML_ID, ret));
+                m_logger.Log(LogLevel.Error, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_SETUP_XML_ID, ret));
                 return ReturnCode.ERROR;
             }
 
             ret = cmdParser.GetValue(CMD_BUNDLE_PATH_ID, out m_bundlePath);
             if (ret != CommandLineParserReturnCode.SUCCESS)
             {
-                m_logger.Log(LogLevel.ERROR, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_BUNDLE_PATH_ID, ret));
+                m_logger.Log(LogLevel.Error, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_BUNDLE_PATH_ID, ret));
                 return ReturnCode.ERROR;
             }
 
             ret = cmdParser.GetValue(CMD_BUNDLE_CACHE_PATH_ID, out m_bundleCachePath);
             if (ret != CommandLineParserReturnCode.SUCCESS)
             {
-                m_logger.Log(LogLevel.ERROR, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_BUNDLE_CACHE_PATH_ID, ret));
+                m_logger.Log(LogLevel.Error, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_BUNDLE_CACHE_PATH_ID, ret));
                 return ReturnCode.ERROR;
             }
 
             ret = cmdParser.GetValue(CMD_ADDITIONAL_FILES_ID, out m_additionalFiles);
-            // NO_ARGS_GIVEN is tolerated here because the file list is optional; PreInstall skips
+            // PARAM_NOT_SET is tolerated here because the file list is optional; PreInstall skips
             // the list when it is null or empty.
-            if (ret != CommandLineParserReturnCode.SUCCESS && ret != CommandLineParserReturnCode.NO_ARGS_GIVEN)
+            if (ret != CommandLineParserReturnCode.SUCCESS && ret != CommandLineParserReturnCode.PARAM_NOT_SET)
             {
-                m_logger.Log(LogLevel.ERROR, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_ADDITIONAL_FILES_ID, ret));
+                m_logger.Log(LogLevel.Error, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_ADDITIONAL_FILES_ID, ret));
                 return ReturnCode.ERROR;
             }
 
@@ -92,13 +92,13 @@ namespace BootstrapperUtilityApp
             try
             {
                 // Copy the bundle to the bundle cache
-                m_logger.Log(LogLevel.INFO, "Copy WirelessSetup.exe to Package Cache directory");
+                m_logger.Log(LogLevel.Standard, "Copy WirelessSetup.exe to Package Cache directory");
                 // The cache copy keeps the bundle's own file name, e.g. "C:\in\WirelessSetup.exe"
                 // lands as "<cache>\WirelessSetup.exe"; the true flag overwrites an existing copy.
                 m_fileSystem.FileCopy(bundlePath, Path.Combine(bundleCachePath, Path.GetFileName(bundlePath)), true);
                 
                 // Copy the setup.xml to the bundle cache
-                m_logger.Log(LogLevel.INFO, "Copy setup.xml to Package Cache directory");
+                m_logger.Log(LogLevel.Standard, "Copy setup.xml to Package Cache directory");
                 m_fileSystem.FileCopy(setupXmlPath, Path.Combine(bundleCachePath, Path.GetFileName(setupXmlPath)), true);
 
                 // Copy additional files
@@ -112,7 +112,7 @@ namespace BootstrapperUtilityApp
                         string fileNorm = file.Trim();
                         if (fileNorm.Length > 0)
                         {
-                            m_logger.Log(LogLevel.INFO, "Copy \"" + fileNorm + "\" to Package Cache directory");
+                            m_logger.Log(LogLevel.Standard, "Copy \"" + fileNorm + "\" to Package Cache directory");
                             // Only the file name is kept, so two listed files with the same name
                             // from different folders overwrite each other in the cache.
                             m_fileSystem.FileCopy(fileNorm, Path.Combine(bundleCachePath, Path.GetFileName(fileNorm)), true);
@@ -121,7 +121,7 @@ namespace BootstrapperUtilityApp
                 }
 
                 // Copy the Extensions folder to the bundle cache (if exist)
-                m_logger.Log(LogLevel.INFO, "Copy Extensions folder if exist");
+                m_logger.Log(LogLevel.Standard, "Copy Extensions folder if exist");
                 // The Extensions folder is looked up next to the bundle, not next to setup.xml.
                 string extensionsPath = Path.Combine(Path.GetDirectoryName(bundlePath), "Extensions");
                 // A missing Extensions folder is not an error; the step is skipped.
@@ -132,7 +132,7 @@ namespace BootstrapperUtilityApp
             }
             catch (Exception e)
             {
-                m_logger.Log(LogLevel.ERROR, e);
+                m_logger.Log(LogLevel.Error, e);
                 return ReturnCode.ERROR;
             }
 
@@ -141,12 +141,12 @@ namespace BootstrapperUtilityApp
 
         public ReturnCode Init(CommandLineParserInterface cmdParser)
         {
-            m_logger.Log(LogLevel.DEBUG, "Init()");
-            // The switch is optional, so NO_ARGS_GIVEN is treated like an unset switch.
+            m_logger.Log(LogLevel.Debug, "Init()");
+            // The switch is optional, so PARAM_NOT_SET is treated like an unset switch.
             CommandLineParserReturnCode cmdParserRet = cmdParser.IsSwitchSet(CMD_PRE_INSTALL_ID, out bool isPreInstall);
-            if (cmdParserRet != CommandLineParserReturnCode.SUCCESS && cmdParserRet != CommandLineParserReturnCode.NO_ARGS_GIVEN)
+            if (cmdParserRet != CommandLineParserReturnCode.SUCCESS && cmdParserRet != CommandLineParserReturnCode.PARAM_NOT_SET)
             {
-                m_logger.Log(LogLevel.ERROR, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_PRE_INSTALL_ID, cmdParserRet));
+                m_logger.Log(LogLevel.Error, String.Format("Failed to get argument \"{0}\", error code: {1}", CMD_PRE_INSTALL_ID, cmdParserRet));
                 return ReturnCode.ERROR;
             }
 
@@ -156,7 +156,7 @@ namespace BootstrapperUtilityApp
                 ReturnCode ret = InitPreInstall(cmdParser);
                 if (ret != ReturnCode.SUCCESS)
                 {
-                    m_logger.Log(LogLevel.ERROR, "Failed to initialize PreInstall, error code: " + ret);
+                    m_logger.Log(LogLevel.Error, "Failed to initialize PreInstall, error code: " + ret);
                     return ret;
                 }
             }
@@ -166,7 +166,7 @@ namespace BootstrapperUtilityApp
 
         public ReturnCode Run()
         {
-            m_logger.Log(LogLevel.DEBUG, "Run()");
+            m_logger.Log(LogLevel.Debug, "Run()");
             ReturnCode ret = ReturnCode.SUCCESS;
 
             if (m_installPhase == InstallPhase.PRE_INSTALL)
@@ -194,21 +194,21 @@ namespace BootstrapperUtilityApp
                 return ReturnCode.SUCCESS;
             }
 
-            logger.Log(LogLevel.DEBUG, "RunBootstrapperUtilityApp()");
-            logger.Log(LogLevel.DEBUG, "Initializing bootstrapperUtilityApp");
+            logger.Log(LogLevel.Debug, "RunBootstrapperUtilityApp()");
+            logger.Log(LogLevel.Debug, "Initializing bootstrapperUtilityApp");
 
             ret = bootstrapperUtilityApp.Init(cmdParser);
             if (ret != ReturnCode.SUCCESS)
             {
-                logger.Log(LogLevel.ERROR, "Failed to initialize BootstrapperUtilityApp, error code: " + ret);
+                logger.Log(LogLevel.Error, "Failed to initialize BootstrapperUtilityApp, error code: " + ret);
                 return ret;
             }
 
-            logger.Log(LogLevel.DEBUG, "Running bootstrapperUtilityApp");
+            logger.Log(LogLevel.Debug, "Running bootstrapperUtilityApp");
             ret = bootstrapperUtilityApp.Run();
             if (ret != ReturnCode.SUCCESS)
             {
-                logger.Log(LogLevel.ERROR, "Failed to run BootstrapperUtilityApp, error code: " + ret);
+                logger.Log(LogLevel.Error, "Failed to run BootstrapperUtilityApp, error code: " + ret);
                 return ret;
             }
 
@@ -260,13 +260,13 @@ namespace BootstrapperUtilityApp
                 ret = cmdParser.Parse(args);
                 if (ret != CommandLineParserReturnCode.SUCCESS)
                 {
-                    logger.Log(LogLevel.ERROR, "Failed to parse arguments, error code: " + ret);
+                    logger.Log(LogLevel.Error, "Failed to parse arguments, error code: " + ret);
                     retProgram = ReturnCode.ERROR;
                 }
             }
             catch (Exception e)
             {
-                logger.Log(LogLevel.ERROR, e);
+                logger.Log(LogLevel.Error, e);
                 retProgram = ReturnCode.ERROR;
             }
 
@@ -286,7 +286,7 @@ namespace BootstrapperUtilityApp
                 {
                     // This is logged before LogFilePath is set, so it cannot reach the requested
                     // log file.
-                    Logger.Instance.Log(LogLevel.ERROR, "Failed to parse command line");
+                    Logger.Instance.Log(LogLevel.Error, "Failed to parse command line");
                     return (int)retProgram;
                 }
 
@@ -303,13 +303,13 @@ namespace BootstrapperUtilityApp
                 retProgram = RunBootstrapperUtilityApp(new BootstrapperUtilityApp(Logger.Instance, new FileSystem(new DirectoryInfoWrapper())), cmdParser, Logger.Instance);
                 if (retProgram != ReturnCode.SUCCESS)
                 {
-                    Logger.Instance.Log(LogLevel.ERROR, "Failed to run BootstrapperUtilityApp");
+                    Logger.Instance.Log(LogLevel.Error, "Failed to run BootstrapperUtilityApp");
                     return (int)retProgram;
                 }
             }
             catch (Exception e)
             {
-                Logger.Instance.Log(LogLevel.ERROR, e);
+                Logger.Instance.Log(LogLevel.Error, e);
                 return 1;
             }
 

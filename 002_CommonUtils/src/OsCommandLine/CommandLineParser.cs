@@ -482,4 +482,12 @@ namespace CommonUtils.OsCommandLine
         {
         }
     }
+
+    public class AddParameterException : System.Exception
+    {
+        public AddParameterException(string id)
+            : base("Failed to add parameter \"" + id + "\"")
+        {
+        }
+    }
 }
