@@ -32,6 +32,7 @@ namespace BootstrapperUtilityApp.Tests
         public void Parse_ReportsBadArgumentsAndTakesBothPrefixes()
         {
             Assert.Equal(CommandLineParserReturnCode.ERROR_PARSING, NewParser().Parse(new[] { "-v" }));
+            Assert.Equal(CommandLineParserReturnCode.ERROR_PARSING, NewParser().Parse(new[] { "-v", "" }));
             Assert.Equal(CommandLineParserReturnCode.PARAM_INVALID, NewParser().Parse(new[] { "value" }));
             Assert.Equal(CommandLineParserReturnCode.PARAM_NOT_SET, NewParser().Parse(new[] { "-unknown" }));
 

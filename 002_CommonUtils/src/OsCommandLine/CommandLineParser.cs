@@ -85,6 +85,13 @@ namespace CommonUtils.OsCommandLine
                 // clean the string
                 parameters[index] = parameters[index].Trim();
 
+                // check for an empty name, e.g. " " or the end of "h|help|"
+                if (parameters[index] == string.Empty)
+                {
+                    Logger.Instance.Log(LogLevel.Error, "parameter " + index + " in \"" + parametersStr + "\" is empty");
+                    return CommandLineParserReturnCode.ERROR_PARSING;
+                }
+
                 // check for whitespace or switch characters
                 if (parameters[index].IndexOfAny(("-/" + WHITESPACE_CHARACTERS).ToCharArray()) != -1)
                 {
@@ -365,7 +372,7 @@ namespace CommonUtils.OsCommandLine
                 {
                     // try to get value from cmdline
 
-                    if ((index + 1) < size &&
+                    if ((index + 1) < size && cmdLineArgs[index + 1].Length > 0 &&
                         (cmdLineArgs[index + 1][0] != '-' &&
                         cmdLineArgs[index + 1][0] != '/'))
                     {
@@ -381,8 +388,9 @@ namespace CommonUtils.OsCommandLine
                     }
                     else
                     {
-                        // Reached when the value name is the last argument or the next argument
-                        // starts with '-' or '/'. A value such as "-5" therefore cannot be passed.
+                        // Reached when the value name is the last argument or the next argument is
+                        // empty or starts with '-' or '/'. A value such as "-5" therefore cannot be
+                        // passed.
                         Logger.Instance.Log(LogLevel.Error, "There is no value for parameter: \"" + commandLineArg + "\"");
                         return CommandLineParserReturnCode.ERROR_PARSING;
                     }
@@ -457,7 +465,7 @@ namespace CommonUtils.OsCommandLine
                 }
 
                 // format to make sure everything is in place
-                var parametersSpaceHolderStr = new string('\0', PARAMS_PLACEHOLDER_SIZE);
+                var parametersSpaceHolderStr = new string(' ', PARAMS_PLACEHOLDER_SIZE);
                 var parametersSpaceHolderCharArray = parametersSpaceHolderStr.ToCharArray();
                 for (var index = 0; index < parametersStr.Length && index < parametersSpaceHolderStr.Length; index++)
                 {
