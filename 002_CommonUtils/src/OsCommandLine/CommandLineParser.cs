@@ -207,20 +207,12 @@ namespace CommonUtils.OsCommandLine
 
         public CommandLineParserReturnCode GetSwitchDetails(string id, out CommandLineParameter commandLineSwitch)
         {
-            commandLineSwitch = null;
-
-            var ret = GetParameterDetails<CommandLineSwitch>(id, out commandLineSwitch);
-
-            return ret;
+            return GetParameterDetails<CommandLineSwitch>(id, out commandLineSwitch);
         }
 
         public CommandLineParserReturnCode GetValueDetails(string id, out CommandLineParameter commandLineValue)
         {
-            commandLineValue = null;
-
-            var ret = GetParameterDetails<CommandLineValue>(id, out commandLineValue);
-
-            return ret;
+            return GetParameterDetails<CommandLineValue>(id, out commandLineValue);
         }
 
         public void InitCommandLineParser(string programName, string programDescription, string programVersion)
