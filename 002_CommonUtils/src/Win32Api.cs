@@ -153,7 +153,7 @@ namespace CommonUtils
         public int iSysIconIndex;
         public int iIcon;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Win32Api.MAX_PATH)]
         public string szPath;
     }
 
